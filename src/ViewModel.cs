@@ -1,0 +1,75 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+public class ViewModel : MonoBehaviour
+{
+	public string Name;
+	public string PIN;
+	private static ViewModel instance6;
+	
+	public string[] onlineDatabase;
+	private string displayscoreURL = "rewards.example/display.php";
+	
+	public void Button_Click ()
+	{
+		GameObject Name = GameObject.Find ("Name InputField");
+		GameObject PIN = GameObject.Find ("PIN InputField");
+		GameObject LoadingText = GameObject.Find ("Loading Text");
+		GameObject Toggle = GameObject.Find ("Toggle");
+
+		if (Toggle.GetComponent<Toggle> ().isOn) {
+						PlayerPrefs.SetString ("Name", Name.GetComponent<InputField> ().text);
+						PlayerPrefs.SetString ("PIN", PIN.GetComponent<InputField> ().text);
+						PlayerPrefs.SetString ("isToggleOn", "On");
+				}else {
+						PlayerPrefs.SetString ("isToggleOn", "Off");
+				}
+						
+				PlayerPrefs.Save ();
+		LoadingText.GetComponent<Text> ().text = "Loading ...";
+		
+		if (instance6 == null)
+						instance6 = this;
+				else if (instance6 != this) {
+						Destroy (gameObject);
+						return;
+				}
+
+		StartCoroutine (GetScores ());
+	}
+
+	public void Enter_Name (string newText)
+	{
+		Name = newText; 
+	}
+
+	public void Enter_PIN (string newPIN)
+	{
+		PIN = newPIN;
+	}
+	
+	
+	public static ViewModel Instance {
+			get { return instance6; }
+	}
+
+		
+	IEnumerator GetScores ()
+	{
+				Scrolllist.Instance.loading = true;
+		
+				WWW hs_get = new WWW ("http://" + displayscoreURL);
+				yield return hs_get;
+
+				if (hs_get.error != null) {
+				} else {
+						string help = hs_get.text;
+						onlineDatabase = help.Split (";"[0]);
+				}
+		
+				Scrolllist.Instance.loading = false;
+				Scrolllist.Instance.getScrollEntrys ();		
+	}
+
+}
