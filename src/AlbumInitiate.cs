@@ -64,30 +64,31 @@ public class AlbumInitiate : MonoBehaviour {
 			} else {
 				Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 				RaycastHit hit;
-				Physics.Raycast (ray, out hit);
-				GameObject hitObject = GameObject.Find(hit.transform.gameObject.name);
-				if (hitObject.tag == "Pictures") {
-					isExpandedPicture = true;
-					GameObject targetPicture = GameObject.Find(hit.transform.gameObject.name);
-					Instantiate(Resources.Load("12 Album Scene/Prefabs/Canvas"));
-					Instantiate(Resources.Load("12 Album Scene/Prefabs/EventSystem"));
-					ScrollView = GameObject.Find("ScrollView");
-					ScrollImage = GameObject.Find("ScrollImage");
-					ScrollImage.GetComponent<Image>().overrideSprite = targetPicture.GetComponent<SpriteRenderer>().sprite;
-					ScrollView.GetComponent<RectTransform>().sizeDelta = new Vector2(ScreenWidth, ScreenHeight);
-					ScrollView.transform.localScale = new Vector2(1f, 1f);
-					ScrollImage.GetComponent<RectTransform>().sizeDelta = new Vector2(ScreenWidth, ScreenWidth * targetPicture.GetComponent<SpriteRenderer>().sprite.bounds.size.y/targetPicture.GetComponent<SpriteRenderer>().sprite.bounds.size.x);
-					ScrollImage.transform.localScale = new Vector2(1f, 1f);
-					ScrollImage.transform.localPosition = new Vector2(0f, ScreenWidth * targetPicture.GetComponent<SpriteRenderer>().sprite.bounds.size.y/targetPicture.GetComponent<SpriteRenderer>().sprite.bounds.size.x/-3.65f);
-					ChangeAlpha(Cancel, 1);
+				if (Physics.Raycast (ray, out hit)) {
+					GameObject hitObject = GameObject.Find(hit.transform.gameObject.name);
+					if (hitObject.tag == "Pictures") {
+						isExpandedPicture = true;
+						GameObject targetPicture = GameObject.Find(hit.transform.gameObject.name);
+						Instantiate(Resources.Load("12 Album Scene/Prefabs/Canvas"));
+						Instantiate(Resources.Load("12 Album Scene/Prefabs/EventSystem"));
+						ScrollView = GameObject.Find("ScrollView");
+						ScrollImage = GameObject.Find("ScrollImage");
+						ScrollImage.GetComponent<Image>().overrideSprite = targetPicture.GetComponent<SpriteRenderer>().sprite;
+						ScrollView.GetComponent<RectTransform>().sizeDelta = new Vector2(ScreenWidth, ScreenHeight);
+						ScrollView.transform.localScale = new Vector2(1f, 1f);
+						ScrollImage.GetComponent<RectTransform>().sizeDelta = new Vector2(ScreenWidth, ScreenWidth * targetPicture.GetComponent<SpriteRenderer>().sprite.bounds.size.y/targetPicture.GetComponent<SpriteRenderer>().sprite.bounds.size.x);
+						ScrollImage.transform.localScale = new Vector2(1f, 1f);
+						ScrollImage.transform.localPosition = new Vector2(0f, ScreenWidth * targetPicture.GetComponent<SpriteRenderer>().sprite.bounds.size.y/targetPicture.GetComponent<SpriteRenderer>().sprite.bounds.size.x/-3.65f);
+						ChangeAlpha(Cancel, 1);
 					
-				} else if (hitObject.name == "Cancel") {
-					ChangeAlpha(Cancel, 0);
-					Destroy(GameObject.Find ("Full Screen Picture Bundle(Clone)"));
-					Destroy(GameObject.Find ("Canvas(Clone)"));
-					Destroy(GameObject.Find ("EventSystem(Clone)"));
-					isExpandedPicture = false;					
-				}				
+					} else if (hitObject.name == "Cancel") {
+						ChangeAlpha(Cancel, 0);
+						Destroy(GameObject.Find ("Full Screen Picture Bundle(Clone)"));
+						Destroy(GameObject.Find ("Canvas(Clone)"));
+						Destroy(GameObject.Find ("EventSystem(Clone)"));
+						isExpandedPicture = false;					
+					}				
+				}
 
 			}
 		}

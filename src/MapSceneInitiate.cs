@@ -15,12 +15,13 @@ public class MapSceneInitiate : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0)) {
 			Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 			RaycastHit hit;
-			Physics.Raycast (ray, out hit);
-			GameObject hitObject = GameObject.Find(hit.transform.gameObject.name);
-			if (hitObject.name=="GPS Icon") {
-				Application.OpenURL (MapURL);
-			} else if (hitObject.name=="Phone Text") {
-				Application.OpenURL (PhoneURL);
+			if (Physics.Raycast (ray, out hit)) {
+				GameObject hitObject = GameObject.Find(hit.transform.gameObject.name);
+				if (hitObject.name=="GPS Icon") {
+					Application.OpenURL (MapURL);
+				} else if (hitObject.name=="Phone Text") {
+					Application.OpenURL (PhoneURL);
+				}
 			}
 		}
 		

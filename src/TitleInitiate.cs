@@ -17,23 +17,24 @@ public class TitleInitiate : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0)) {
 			Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 			RaycastHit hit;
-			Physics.Raycast (ray, out hit);
-			GameObject hitObject = GameObject.Find(hit.transform.gameObject.name);
+			if (Physics.Raycast (ray, out hit)) {
+				GameObject hitObject = GameObject.Find(hit.transform.gameObject.name);
 			
-			Debug.Log ("Touched " + hitObject.name);
+				Debug.Log ("Touched " + hitObject.name);
 			
-			if (hitObject.name=="Map Icon") {
-				StartCoroutine (GeneralSceneChange.YieldChangeScene("Map Scene"));
-			} else if (hitObject.name=="Facebook Icon") {
-				Application.OpenURL (FacebookURL);
-			} else if (hitObject.name=="Instagram Icon") {
-				Application.OpenURL (InstagramURL);
-			} else if (hitObject.name=="Menu Icon") {
-				StartCoroutine (GeneralSceneChange.YieldChangeScene("Album Scene"));
-			} else if (hitObject.name=="Award Icon") {
-				StartCoroutine (GeneralSceneChange.YieldChangeScene("Award Scene"));
-			} else if (hitObject.name=="Booking Icon") {
-				Application.OpenURL (BookingURL);
+				if (hitObject.name=="Map Icon") {
+					StartCoroutine (GeneralSceneChange.YieldChangeScene("Map Scene"));
+				} else if (hitObject.name=="Facebook Icon") {
+					Application.OpenURL (FacebookURL);
+				} else if (hitObject.name=="Instagram Icon") {
+					Application.OpenURL (InstagramURL);
+				} else if (hitObject.name=="Menu Icon") {
+					StartCoroutine (GeneralSceneChange.YieldChangeScene("Album Scene"));
+				} else if (hitObject.name=="Award Icon") {
+					StartCoroutine (GeneralSceneChange.YieldChangeScene("Award Scene"));
+				} else if (hitObject.name=="Booking Icon") {
+					Application.OpenURL (BookingURL);
+				}
 			}
 		} else if (Input.GetKeyDown (KeyCode.Escape)) {
 			System.Diagnostics.Process.GetCurrentProcess().Kill();

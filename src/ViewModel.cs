@@ -63,6 +63,8 @@ public class ViewModel : MonoBehaviour
 				yield return hs_get;
 
 				if (hs_get.error != null) {
+						GameObject.Find ("Loading Text").GetComponent<Text> ().text = "The server can't be reached.\nPlease try to sign in again.";
+						yield break;
 				} else {
 						string help = hs_get.text;
 						onlineDatabase = help.Split (";"[0]);

@@ -9,10 +9,13 @@ using Xunit;
 
 public class PlayerTests {
 
+	static StringWriter errors;
+
 	// starts the program afresh and plays the commands; returns what it printed
 	internal static string Play (params string[] commands) {
 		var output = new StringWriter ();
 		Console.SetOut (output);
+		Console.SetError (errors = new StringWriter ());
 		GeneralSceneChange.isChanging = false;
 		Program.Start ();
 		foreach (string command in commands)
@@ -23,12 +26,13 @@ public class PlayerTests {
 	[Fact]
 	public void TitleIconsOpenTheirLinksInLandscape () {
 		Screen.orientation = ScreenOrientation.Portrait;
-		string output = Play ("tap Facebook Icon", "tap Instagram Icon", "tap Booking Icon");
+		string output = Play ("tap Facebook Icon", "tap Instagram Icon", "tap Booking Icon", "tap Background");
 		Assert.Contains ("OpenURL https://www.facebook.com/examplebistro\n", output);
 		Assert.Contains ("OpenURL https://www.instagram.com/examplebistro/\n", output);
 		Assert.Contains ("OpenURL http://www.opentable.com/r/example-bistro-reservations\n", output);
 		Assert.Equal (ScreenOrientation.LandscapeLeft, Screen.orientation);
 		Assert.False (Screen.autorotateToPortrait);
+		Assert.Empty (errors.ToString ());
 	}
 
 	[Fact]
@@ -65,6 +69,7 @@ public class PlayerTests {
 		Assert.Equal (0, last.rotation.eulerAngles.y);
 		Assert.Equal (4, last.position.x, 3);
 		Assert.Equal (180, GameObject.Find ("Page 1").transform.rotation.eulerAngles.y);
+		Assert.Empty (errors.ToString ());
 	}
 
 	[Fact]
@@ -87,9 +92,10 @@ public class PlayerTests {
 
 	[Fact]
 	public void MapOpensDirectionsAndThePhone () {
-		string output = Play ("tap Map Icon", "wait 3", "tap GPS Icon", "tap Phone Text");
+		string output = Play ("tap Map Icon", "wait 3", "tap GPS Icon", "tap Phone Text", "tap Main Camera");
 		Assert.Contains ("OpenURL https://www.google.ca/maps/place/Example+Bistro/@0.0,0.0,15z\n", output);
 		Assert.Contains ("OpenURL tel://5550100\n", output);
+		Assert.Empty (errors.ToString ());
 	}
 
 	[Fact]
