@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class Scrolllist : MonoBehaviour 
 {
-	private static Scrolllist instance5;
+	private static Scrolllist instance;
 	public GameObject ScrollEntry;
 	public GameObject ScrollContain;
 	public GameObject LoadingText;
@@ -19,13 +19,13 @@ public class Scrolllist : MonoBehaviour
 	public bool loading = true;
 	
 	public static Scrolllist Instance {
-		get { return instance5; }
+		get { return instance; }
 	}
 	
 	void Awake (){
-		if(instance5 == null)  
-			instance5 = this;
-		else if(instance5 != this)
+		if(instance == null)  
+			instance = this;
+		else if(instance != this)
 		{
 			Destroy(gameObject);
 			return;

@@ -6,7 +6,7 @@ public class ViewModel : MonoBehaviour
 {
 	public string Name;
 	public string PIN;
-	private static ViewModel instance6;
+	private static ViewModel instance;
 	
 	public string[] onlineDatabase;
 	private string displayscoreURL = "rewards.example/display.php";
@@ -29,9 +29,9 @@ public class ViewModel : MonoBehaviour
 				PlayerPrefs.Save ();
 		LoadingText.GetComponent<Text> ().text = "Loading ...";
 		
-		if (instance6 == null)
-						instance6 = this;
-				else if (instance6 != this) {
+		if (instance == null)
+						instance = this;
+				else if (instance != this) {
 						Destroy (gameObject);
 						return;
 				}
@@ -51,7 +51,7 @@ public class ViewModel : MonoBehaviour
 	
 	
 	public static ViewModel Instance {
-			get { return instance6; }
+			get { return instance; }
 	}
 
 		
