@@ -13,14 +13,14 @@ public class ViewModel : MonoBehaviour
 	
 	public void Button_Click ()
 	{
-		GameObject Name = GameObject.Find ("Name InputField");
-		GameObject PIN = GameObject.Find ("PIN InputField");
+		GameObject NameIF = GameObject.Find ("Name InputField");
+		GameObject PINIF = GameObject.Find ("PIN InputField");
 		GameObject LoadingText = GameObject.Find ("Loading Text");
 		GameObject Toggle = GameObject.Find ("Toggle");
 
 		if (Toggle.GetComponent<Toggle> ().isOn) {
-						PlayerPrefs.SetString ("Name", Name.GetComponent<InputField> ().text);
-						PlayerPrefs.SetString ("PIN", PIN.GetComponent<InputField> ().text);
+						PlayerPrefs.SetString ("Name", NameIF.GetComponent<InputField> ().text);
+						PlayerPrefs.SetString ("PIN", PINIF.GetComponent<InputField> ().text);
 						PlayerPrefs.SetString ("isToggleOn", "On");
 				}else {
 						PlayerPrefs.SetString ("isToggleOn", "Off");
