@@ -40,7 +40,7 @@ public class AlbumInitiate : MonoBehaviour {
 	}
 
 	void ChangeAlpha(GameObject temp, float alpha) {
-		var tC = (Color)temp.GetComponent<Renderer>().material.color;
+		var tC = temp.GetComponent<Renderer>().material.color;
 		var color = new Color(tC.r, tC.g, tC.b, alpha);
 		temp.GetComponent<Renderer>().material.SetColor("_Color", color);
 		if (alpha == 0) {
@@ -68,17 +68,16 @@ public class AlbumInitiate : MonoBehaviour {
 					GameObject hitObject = GameObject.Find(hit.transform.gameObject.name);
 					if (hitObject.tag == "Pictures") {
 						isExpandedPicture = true;
-						GameObject targetPicture = GameObject.Find(hit.transform.gameObject.name);
 						Instantiate(Resources.Load("12 Album Scene/Prefabs/Canvas"));
 						Instantiate(Resources.Load("12 Album Scene/Prefabs/EventSystem"));
 						ScrollView = GameObject.Find("ScrollView");
 						ScrollImage = GameObject.Find("ScrollImage");
-						ScrollImage.GetComponent<Image>().overrideSprite = targetPicture.GetComponent<SpriteRenderer>().sprite;
+						ScrollImage.GetComponent<Image>().overrideSprite = hitObject.GetComponent<SpriteRenderer>().sprite;
 						ScrollView.GetComponent<RectTransform>().sizeDelta = new Vector2(ScreenWidth, ScreenHeight);
 						ScrollView.transform.localScale = new Vector2(1f, 1f);
-						ScrollImage.GetComponent<RectTransform>().sizeDelta = new Vector2(ScreenWidth, ScreenWidth * targetPicture.GetComponent<SpriteRenderer>().sprite.bounds.size.y/targetPicture.GetComponent<SpriteRenderer>().sprite.bounds.size.x);
+						ScrollImage.GetComponent<RectTransform>().sizeDelta = new Vector2(ScreenWidth, ScreenWidth * hitObject.GetComponent<SpriteRenderer>().sprite.bounds.size.y/hitObject.GetComponent<SpriteRenderer>().sprite.bounds.size.x);
 						ScrollImage.transform.localScale = new Vector2(1f, 1f);
-						ScrollImage.transform.localPosition = new Vector2(0f, ScreenWidth * targetPicture.GetComponent<SpriteRenderer>().sprite.bounds.size.y/targetPicture.GetComponent<SpriteRenderer>().sprite.bounds.size.x/-3.65f);
+						ScrollImage.transform.localPosition = new Vector2(0f, ScreenWidth * hitObject.GetComponent<SpriteRenderer>().sprite.bounds.size.y/hitObject.GetComponent<SpriteRenderer>().sprite.bounds.size.x/-3.65f);
 						ChangeAlpha(Cancel, 1);
 					
 					} else if (hitObject.name == "Cancel") {

@@ -16,8 +16,7 @@ public class GrowAndShrink : MonoBehaviour {
 		DefaultScaleX = transform.localScale.x;
 		DefaultScaleY = transform.localScale.y;
 		StartScale = Random.Range(1 - ScaleABS, 1 + ScaleABS);
-		float rnd = Random.Range (0f, 1f);
-		if (rnd <= 0.5) {
+		if (Random.Range (0f, 1f) <= 0.5) {
 			isExpanding = true;
 		} else {
 			isExpanding = false;

@@ -66,8 +66,7 @@ public class ViewModel : MonoBehaviour
 						GameObject.Find ("Loading Text").GetComponent<Text> ().text = "The server can't be reached.\nPlease try to sign in again.";
 						yield break;
 				} else {
-						string help = hs_get.text;
-						onlineDatabase = help.Split (";"[0]);
+						onlineDatabase = hs_get.text.Split (';');
 				}
 		
 				Scrolllist.Instance.loading = false;
